@@ -4,6 +4,7 @@
  * together; the tests call the functions to build the small scenes they need.
  */
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
 
@@ -99,6 +100,12 @@ public static class Level
         Engine.AddState(go.AddComponent<Animator>(), "HeartHit", "HitTrigger", 0.5f, true, "AnimStart", "AnimEnd");
         go.AddComponent<HeartAnimationEvents>();
         return go;
+    }
+
+    // The hearts whose hit state has been set.
+    public static int HeartsLost()
+    {
+        return Engine.Objects.Count(o => o.GetComponent<HeartAnimationEvents>() && o.GetComponent<Animator>().GetFloat("HitTrigger") > 0);
     }
 
     // A spike standing on the ground at height y.

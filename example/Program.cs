@@ -24,9 +24,8 @@ static string Status()
 {
     Player player = Player.GetReference();
     Vector3 at = player.transform.position;
-    int lost = Engine.Objects.Count(o => o.GetComponent<HeartAnimationEvents>() && o.GetComponent<Animator>().GetFloat("HitTrigger") > 0);
     Transform parent = player.transform.parent;
-    string status = $"frame {Engine.Frame} player ({at.x:0.00}, {at.y:0.00}) alpha {player.spriteRenderer.color.a} hearts lost {lost}"
+    string status = $"frame {Engine.Frame} player ({at.x:0.00}, {at.y:0.00}) alpha {player.spriteRenderer.color.a} hearts lost {Level.HeartsLost()}"
         + $" gameover {GameManager.GetReference().gameOverScreen.activeSelf} timeScale {Time.timeScale} parent {(parent ? parent.gameObject.name : "none")}";
     PatrollingEnemy enemy = Engine.Objects.Select(o => o.GetComponent<PatrollingEnemy>()).FirstOrDefault(e => e);
     if (enemy)
