@@ -25,7 +25,7 @@ public static class Level
         Box(38.5f, 4, 1, 6);        // the wall at the end
         OneWayPlatform(24, 3.8f);
         OneWayPlatform(26, 3.8f);
-        MovingPlatform(30, 34, 3.2f);
+        MovingPlatform(30, 34, 3.8f);
         Enemy(-8, 0.5f);
         Player(2, 1);
         GameManager();
@@ -55,7 +55,7 @@ public static class Level
         capsule.size = new Vector2(0.8f, 2);
         SpriteRenderer sprite = go.AddComponent<SpriteRenderer>();
         Animator animator = go.AddComponent<Animator>();
-        CharacterController2D controller = Add<CharacterController2D>(go, "m_JumpForce", 6f, "m_WhatIsGround", GroundMask,
+        CharacterController2D controller = Add<CharacterController2D>(go, "m_JumpForce", 6f, "m_AirControl", true, "m_WhatIsGround", GroundMask,
             "m_GroundCheck", Make("GroundCheck", 0, -0.95f, PlayerLayer, go).transform, "slopeCheckDistance", 1f, "maxSlopeAngle", 45f,
             "noFriction", new PhysicsMaterial2D { name = "noFriction" }, "fullFriction", new PhysicsMaterial2D { name = "fullFriction", friction = 1 });
         PlayerMovement movement = Add<PlayerMovement>(go, "jumpTime", 0.2f, "controller", controller, "animator", animator);
