@@ -65,7 +65,7 @@ public class PatrollingEnemy : BasicEnemy
         // Die is used, to skip damage once the enemy is dying.
         if (player.playerInteraction.InteractingWith(collider) && state.GetType() != new Die(this).GetType())
         {
-            Debug.Log(player.playerInteraction.feetInteraction.Other);
+            Debug.Log(player.playerInteraction.feetInteraction?.Other);
             player.playerHealth.Hit();
         }
     }
