@@ -32,6 +32,7 @@ public static class Level
         Stats();
     }
 
+    // A ground box centred at (x, y).
     public static BoxCollider2D Box(float x, float y, float width, float height)
     {
         return Collider(Make("Ground", x, y, GroundLayer), width, height);

@@ -130,7 +130,11 @@ namespace UnityEngine
                 messages[(type, message)] = method;
             }
             if (method != null && b)
-                Try(() => method.Invoke(b, args) == null);
+                Try(() =>
+                {
+                    method.Invoke(b, args);
+                    return true;
+                });
         }
 
         static bool Try(Func<bool> action)
