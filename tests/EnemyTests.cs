@@ -58,13 +58,13 @@ public class EnemyTests
     }
 
     // The enemy on a ground from -10 to 0, the player beyond a drop on a ground from 2 to 8.
-    void AcrossTheDrop(float enemyX)
+    void AcrossTheDrop()
     {
         Play.Scene(() =>
         {
             Level.Box(-5, -1, 10, 2);
             Level.Box(5, -1, 6, 2);
-            enemy = Level.Enemy(enemyX, 0.5f);
+            enemy = Level.Enemy(-2, 0.5f);
             player = Level.Player(2.5f, 1);
         });
     }
@@ -72,7 +72,7 @@ public class EnemyTests
     [Fact]
     public void PlayerAheadIsChargedAfterTheAlertUntilGone()
     {
-        AcrossTheDrop(-2);
+        AcrossTheDrop();
         Play.Frames(3);
         Assert.True(Animator.GetBool("Alerted"));
         Assert.Equal(0, Body.velocity.x);
@@ -99,7 +99,7 @@ public class EnemyTests
     [Fact]
     public void AttackLastsMinAttackTimeWithNoPlayerAhead()
     {
-        AcrossTheDrop(-2);
+        AcrossTheDrop();
         Play.Frames(25, KeyCode.D);
         int attacking = 0;
         for (int i = 0; i < 200; i++)

@@ -120,12 +120,13 @@ namespace UnityEngine
         internal static void Step()
         {
             List<Collider2D> colliders = Engine.Live<Collider2D>().ToList();
+            Dictionary<Collider2D, Rigidbody2D> bodies = colliders.ToDictionary(c => c, c => c.body);
             foreach (Rigidbody2D rb in Engine.Live<Rigidbody2D>().ToList())
             {
                 rb.velocity += gravity * (rb.gravityScale * Time.fixedDeltaTime);
                 rb.transform.position = (Vector2)rb.transform.position + rb.velocity * Time.fixedDeltaTime;
-                foreach (Collider2D own in colliders.Where(c => !c.isTrigger && c.body == rb))
-                    foreach (Collider2D wall in colliders.Where(c => !c.isTrigger && !c.body && Admits(c, own)))
+                foreach (Collider2D own in colliders.Where(c => !c.isTrigger && bodies[c] == rb))
+                    foreach (Collider2D wall in colliders.Where(c => !c.isTrigger && !bodies[c] && Admits(c, own)))
                         if (Box.Of(own).Overlaps(Box.Of(wall), 0, out Vector2 push) && Pushes(wall, rb, push))
                         {
                             rb.transform.position = (Vector2)rb.transform.position + push;
@@ -142,7 +143,7 @@ namespace UnityEngine
                 {
                     Collider2D a = colliders[i], b = colliders[j];
                     bool trigger = a.isTrigger || b.isTrigger;
-                    if (a.body != b.body && (trigger || Admits(a, b) && Admits(b, a)) && Box.Of(a).Overlaps(Box.Of(b), 0.01f, out _))
+                    if (bodies[a] != bodies[b] && (trigger || Admits(a, b) && Admits(b, a)) && Box.Of(a).Overlaps(Box.Of(b), 0.01f, out _))
                         now[(a, b)] = trigger;
                 }
             foreach (var touch in touches.Where(t => !now.ContainsKey(t.Key)))
@@ -179,13 +180,13 @@ namespace UnityEngine
         {
             Transform t = c.transform;
             Vector3 scale = t.localScale;
-            float angle = t.eulerAngles.z * MathF.PI / 180;
+            Vector2 right = t.right;
             return new Box
             {
                 center = (Vector2)t.position + new Vector2(c.offset.x * scale.x, c.offset.y * scale.y),
                 half = new Vector2(c.size.x * MathF.Abs(scale.x) / 2, c.size.y * MathF.Abs(scale.y) / 2),
-                u = new Vector2(MathF.Cos(angle), MathF.Sin(angle)),
-                v = new Vector2(-MathF.Sin(angle), MathF.Cos(angle))
+                u = right,
+                v = Vector2.Perpendicular(right)
             };
         }
 
