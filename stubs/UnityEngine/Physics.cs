@@ -137,13 +137,14 @@ namespace UnityEngine
                         }
             }
 
+            Dictionary<Collider2D, Box> boxes = colliders.ToDictionary(c => c, Box.Of);
             var now = new Dictionary<(Collider2D, Collider2D), bool>();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     Collider2D a = colliders[i], b = colliders[j];
                     bool trigger = a.isTrigger || b.isTrigger;
-                    if (bodies[a] != bodies[b] && (trigger || Admits(a, b) && Admits(b, a)) && Box.Of(a).Overlaps(Box.Of(b), 0.01f, out _))
+                    if (bodies[a] != bodies[b] && (trigger || Admits(a, b) && Admits(b, a)) && boxes[a].Overlaps(boxes[b], 0.01f, out _))
                         now[(a, b)] = trigger;
                 }
             foreach (var touch in touches.Where(t => !now.ContainsKey(t.Key)))
