@@ -37,7 +37,7 @@ public class GameManager : MonoBehaviour
     {
         // WaitUntil is checked every frame, not in scaled time, so it still resolves while
         // timeScale is 0.
-        yield return new WaitUntil(() => Input.anyKey);
+        yield return new WaitUntil(() => Input.anyKeyDown);
         // timeScale is global and persists across scene loads, so it is restored before reloading.
         Time.timeScale = 1;
         gameOver = false;

@@ -79,7 +79,8 @@ public class HealthTests
             Level.Killzone(0, -3, 4);
             Level.GameManager();
         });
-        Play.Frames(40);
+        // S is held as the player falls in: the screen waits for a new press.
+        Play.Frames(40, KeyCode.S);
         GameManager manager = GameManager.GetReference();
         Assert.True(manager.gameOverScreen.activeSelf);
         Assert.Equal(0, Time.timeScale);

@@ -21,7 +21,7 @@ namespace UnityEngine
     {
         internal static HashSet<KeyCode> held = new HashSet<KeyCode>(), previous = new HashSet<KeyCode>();
 
-        public static bool anyKey => held.Count > 0;
+        public static bool anyKeyDown => !held.IsSubsetOf(previous);
 
         public static bool GetKey(KeyCode key) => held.Contains(key);
 
