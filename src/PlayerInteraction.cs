@@ -17,7 +17,7 @@ public class PlayerInteraction : MonoBehaviour {
     }
 
     public void OnFeetExit(OnTriggerDelegation info) {
-        feetInteraction = null;
+        if (feetInteraction?.Other == info.Other) feetInteraction = null;
     }
 
     public void OnLeftEnter(OnTriggerDelegation info) {
@@ -25,7 +25,7 @@ public class PlayerInteraction : MonoBehaviour {
     }
 
     public void OnLeftExit(OnTriggerDelegation info) {
-        leftInteraction = null;
+        if (leftInteraction?.Other == info.Other) leftInteraction = null;
     }
 
     public void OnRightEnter(OnTriggerDelegation info) {
@@ -33,14 +33,14 @@ public class PlayerInteraction : MonoBehaviour {
     }
 
     public void OnRightExit(OnTriggerDelegation info) {
-        rightInteraction = null;
+        if (rightInteraction?.Other == info.Other) rightInteraction = null;
     }
 
     public void OnHeadEnter(OnTriggerDelegation info) {
         headInteraction = info;
     }
     public void OnHeadExit(OnTriggerDelegation info) {
-        headInteraction = null;
+        if (headInteraction?.Other == info.Other) headInteraction = null;
     }
 
     #endregion

@@ -119,5 +119,16 @@ public class PlayerTests
         Assert.Null(interaction.rightInteraction);
         Assert.False(interaction.InteractingWith(ground));
         Assert.False(interaction.InteractingWith(wall));
+
+        // Feet that walk from one box onto the next keep the next.
+        BoxCollider2D next = null;
+        Play.Scene(() =>
+        {
+            ground = Level.Box(-1, -1, 2, 2);
+            next = Level.Box(5, -1, 10, 2);
+            player = Level.Player(-0.5f, 1);
+        });
+        Play.Frames(20, KeyCode.D);
+        Assert.Same(next, player.playerInteraction.feetInteraction.Other);
     }
 }
