@@ -25,8 +25,8 @@ public class OneWayPlatform : MonoBehaviour
     {
         Bounds bounds = boxCollider.bounds;
         //The lines that define where the left and right points of the collider are.
-        Vector2 leftSide = new Vector2(bounds.center.x - bounds.extents.x/2f, bounds.center.y);
-        Vector2 rightSide = new Vector2(bounds.center.x + bounds.extents.x/2f, bounds.center.y);
+        Vector2 leftSide = new Vector2(bounds.center.x - bounds.extents.x, bounds.center.y);
+        Vector2 rightSide = new Vector2(bounds.center.x + bounds.extents.x, bounds.center.y);
         //Raycasts from each end in which checking if there's a platform next to it.
         RaycastHit2D left = Physics2D.Raycast(leftSide, Vector2.left, checkDistance, whatIsGround);
         RaycastHit2D right = Physics2D.Raycast(rightSide, Vector2.right, checkDistance, whatIsGround);

@@ -49,7 +49,7 @@ public class PlatformTests
         {
             Level.Box(0, -1, 40, 2);
             left = Level.OneWayPlatform(0, 2.6f);
-            right = Level.OneWayPlatform(2, 2.6f);
+            right = Level.OneWayPlatform(2.6f, 2.6f);
             player = Level.Player(x, 1);
         });
         Play.Frames(2);

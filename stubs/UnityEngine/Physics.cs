@@ -218,7 +218,8 @@ namespace UnityEngine
             return true;
         }
 
-        // Where a ray enters the box and the normal there; a ray that starts on an edge hits at 0.
+        // Where a ray enters the box and the normal there; a ray that starts on an edge hits at 0,
+        // unless it points away from the box.
         public bool Ray(Vector2 origin, Vector2 direction, out float distance, out Vector2 normal)
         {
             float near = float.MinValue, far = float.MaxValue;
@@ -244,7 +245,7 @@ namespace UnityEngine
                 far = MathF.Min(far, exit);
             }
             distance = MathF.Max(near, 0);
-            return !inside && near <= far && far >= 0;
+            return !inside && near <= far && far > 0;
         }
 
         public bool Holds(Vector2 point, float radius)
