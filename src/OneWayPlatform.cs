@@ -57,9 +57,15 @@ public class OneWayPlatform : MonoBehaviour
 
     private void OnCollisionEnter2D(Collision2D collision) {
         //Stores player and whether they're touching this platform.
-        playerTouching = true;
         if (collision.collider.CompareTag("Player")) {
+            playerTouching = true;
             playerInput = collision.gameObject.GetComponent<PlayerMovement>();
+        }
+    }
+
+    private void OnCollisionExit2D(Collision2D collision) {
+        if (collision.collider.CompareTag("Player")) {
+            playerTouching = false;
         }
     }
 
@@ -93,7 +99,7 @@ public class OneWayPlatform : MonoBehaviour
         if (!enabled) {
             return;
         }
-        platformEffector.colliderMask = ~whatIsPlayer;
+        platformEffector.colliderMask = platformEffector.colliderMask & ~whatIsPlayer;
         playerInput = null;
         enabled = false;
 
