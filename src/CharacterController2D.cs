@@ -66,6 +66,7 @@ public class CharacterController2D : MonoBehaviour
 				airState = AirStates.Grounded;
 				if (!wasGrounded)
 					OnLandEvent.Invoke();
+				break;
 			}
 		}
 
