@@ -61,9 +61,9 @@ public class PatrollingEnemy : BasicEnemy
     #region Update
     void Update()
     {
-        // The player is hit on every frame the body contact lasts. Only the type of the temporary
-        // Die is used, to skip damage once the enemy is dying.
-        if (player.playerInteraction.InteractingWith(collider) && state.GetType() != new Die(this).GetType())
+        // The player is hit on every frame the body contact lasts, but no longer once the enemy is
+        // dying.
+        if (player.playerInteraction.InteractingWith(collider) && state.GetType() != typeof(Die))
         {
             Debug.Log(player.playerInteraction.feetInteraction?.Other);
             player.playerHealth.Hit();
