@@ -11,7 +11,7 @@ using UnityEngine.Events;
 public static class Level
 {
     const int GroundLayer = 3, PlayerLayer = 6, EnemyLayer = 7;
-    static readonly LayerMask GroundMask = 1 << GroundLayer, PlayerMask = 1 << PlayerLayer;
+    public static readonly LayerMask GroundMask = 1 << GroundLayer, PlayerMask = 1 << PlayerLayer;
 
     public static void Build()
     {

@@ -59,7 +59,7 @@ public class PlatformTests
 
     static bool Holds(OneWayPlatform platform)
     {
-        return (platform.GetComponent<PlatformEffector2D>().colliderMask & 1 << 6) != 0;
+        return (platform.GetComponent<PlatformEffector2D>().colliderMask & Level.PlayerMask) != 0;
     }
 
     [Fact]
